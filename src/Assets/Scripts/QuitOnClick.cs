@@ -1,0 +1,19 @@
+using UnityEngine;
+using UnityEditor;
+public class QuitOnClick : MonoBehaviour
+{
+
+    public QuitOnClick()
+    {
+    }
+
+	public void Quit()
+	{
+		#if UNITY_EDITOR
+		UnityEditor.EditorApplication.isPlaying = false;
+                #else
+                Application.Quit();
+                #endif
+		
+	}
+}
