@@ -565,7 +565,7 @@ public class BoardManager : MonoBehaviour
 
         private bool enemyDies(Unit u)
     {
-        return (unitSelected.damageDealtTo(u.getClass()) + u.getPosition().getTerrainDef()) >= u.getCurrentHP();
+        return (unitSelected.damageDealtTo(u.getClass()) - u.getPosition().getTerrainDef()) >= u.getCurrentHP();
     }
 
     private int trueDamage(Unit u)
