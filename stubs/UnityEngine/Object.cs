@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine, not the engine: objects, components and the frame loop, with only the members that
 // the game's scripts call, plus PlayerLoop.RunFrame, which the start calls to drive them.
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -165,7 +166,7 @@ namespace UnityEngine
 			List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
 			foreach (GameObject go in Object.sceneObjects)
 			{
-				if (go.activeSelf) behaviours.AddRange(go.components.FindAll(c => c is MonoBehaviour).ConvertAll(c => (MonoBehaviour)c));
+				if (go.activeSelf) behaviours.AddRange(go.components.OfType<MonoBehaviour>());
 			}
 			foreach (MonoBehaviour b in behaviours)
 			{
