@@ -53,7 +53,7 @@ public static class Program
 	}
 
 	// Scene 1, the battle; art and sounds are blank named placeholders.
-	public static GameManager Battle(string map, string allies, string enemies)
+	public static void Battle(string map, string allies, string enemies)
 	{
 		GameObject sound = new GameObject("SoundManager");
 		SoundManager soundManager = sound.AddComponent<SoundManager>();
@@ -87,7 +87,6 @@ public static class Program
 		cameraController = new GameObject("Camera").AddComponent<CameraController>();
 		cameraController.gameManager = game;
 		panels = new[] { "selectedUnit", "selectedTerrain", "cursorUnit", "cursorTerrain" }.Select(Panel).ToArray();
-		return game;
 	}
 
 	private static UIController Panel(string option)
@@ -114,8 +113,9 @@ public static class Program
 	// enemy's turn, if it has begun, plays out. `Load N` and `Quit` click the buttons of a menu scene.
 	public static void Command(string line)
 	{
-		string[] words = line.Trim().Split(' ');
-		string key = Enum.GetNames(typeof(KeyCode)).FirstOrDefault(name => name.Equals(line.Trim(), StringComparison.OrdinalIgnoreCase));
+		string command = line.Trim();
+		string[] words = command.Split(' ');
+		string key = Enum.GetNames(typeof(KeyCode)).FirstOrDefault(name => name.Equals(command, StringComparison.OrdinalIgnoreCase));
 		if (key != null)
 		{
 			KeyCode code = Enum.Parse<KeyCode>(key);
@@ -130,7 +130,7 @@ public static class Program
 			PlayerLoop.RunFrame();
 			PlayerLoop.RunFrame();
 		}
-		else if (buttons != null && line.Trim().Equals("Quit", StringComparison.OrdinalIgnoreCase))
+		else if (buttons != null && command.Equals("Quit", StringComparison.OrdinalIgnoreCase))
 		{
 			buttons.GetComponent<QuitOnClick>().Quit();
 		}
