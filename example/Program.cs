@@ -140,8 +140,9 @@ public static class Program
 		}
 	}
 
-	// The board, top row first: a cell is [ ] around the cursor, its terrain (. plain, ^ forest, ~ water), its
-	// unit (upper case for the player, lower case for the enemy) and * where the move layer lights it, ! the attack layer.
+	// The board, top row first: a cell is [ ] around the cursor, its terrain (. plain, ^ forest, ~ water, # wall),
+	// its unit (upper case for the player, lower case for the enemy) and * where the move layer lights it, ! the
+	// attack layer.
 	private static void Print()
 	{
 		if (buttons != null)
@@ -161,7 +162,7 @@ public static class Program
 				bool here = (int)cursor.x == x && (int)cursor.y == y;
 				char letter = unit == null ? ' ' : unit.getOwner() == 1 ? unit.getClass()[0] : char.ToLower(unit.getClass()[0]);
 				char light = cell.highlightLayers[0].activeSelf ? '*' : cell.highlightLayers[1].activeSelf ? '!' : ' ';
-				row += (here ? "[" : " ") + " .^~"[cell.tile.getTerrain().Id] + letter + light + (here ? "]" : " ");
+				row += (here ? "[" : " ") + " .^~#"[cell.tile.getTerrain().Id] + letter + light + (here ? "]" : " ");
 			}
 			Console.WriteLine(row);
 		}

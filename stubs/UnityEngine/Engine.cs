@@ -186,12 +186,3 @@ namespace UnityEngine.UI
 		public string text { get; set; }
 	}
 }
-
-namespace UnityEditor
-{
-	// Only compiled into QuitOnClick inside the Unity editor (UNITY_EDITOR), which this stand-in is not.
-	public static class EditorApplication
-	{
-		public static bool isPlaying { get; set; }
-	}
-}

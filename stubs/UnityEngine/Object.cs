@@ -1,5 +1,6 @@
-// Stand-in for the Unity engine, not the engine: objects, components and the frame loop, with only the members that
-// the game's scripts call, plus PlayerLoop.RunFrame, which the start calls to drive them.
+// Stand-in for the Unity engine, not the engine: objects, components, coroutines and the frame loop, with only the
+// members that the game's scripts call, plus PlayerLoop.RunFrame, which the start calls to drive them.
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -134,6 +135,44 @@ namespace UnityEngine
 		{
 			GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(this, null);
 		}
+
+		// As in Unity, the routine runs at once up to its first yield, then on in later frames.
+		public Coroutine StartCoroutine(IEnumerator routine)
+		{
+			Coroutine coroutine = new Coroutine(routine);
+			coroutine.Step();
+			PlayerLoop.coroutines.Add(coroutine);
+			return coroutine;
+		}
+	}
+
+	// A coroutine goes on past a yield once what it yielded is over: a WaitForSeconds, or another coroutine.
+	public class Coroutine
+	{
+		private IEnumerator routine;
+		internal bool done;
+
+		internal Coroutine(IEnumerator routine)
+		{
+			this.routine = routine;
+		}
+
+		internal void Step()
+		{
+			if (routine.Current is WaitForSeconds wait && PlayerLoop.time < wait.end) return;
+			if (routine.Current is Coroutine inner && !inner.done) return;
+			done = !routine.MoveNext();
+		}
+	}
+
+	public class WaitForSeconds
+	{
+		internal float end;
+
+		public WaitForSeconds(float seconds)
+		{
+			end = PlayerLoop.time + seconds;
+		}
 	}
 
 	public class Animator : Behaviour
@@ -158,11 +197,15 @@ namespace UnityEngine
 		}
 	}
 
-	// Unity's player loop: one call is one frame.
+	// Unity's player loop: one call is one frame, and game time moves on by one frame at 60 frames a second.
 	public static class PlayerLoop
 	{
+		internal static float time;
+		internal static List<Coroutine> coroutines = new List<Coroutine>();
+
 		public static void RunFrame()
 		{
+			time += 1f / 60;
 			List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
 			foreach (GameObject go in Object.sceneObjects)
 			{
@@ -177,6 +220,8 @@ namespace UnityEngine
 				}
 			}
 			foreach (MonoBehaviour b in behaviours) if (b.enabled) b.Call("Update");
+			foreach (Coroutine c in coroutines.ToList()) c.Step();
+			coroutines.RemoveAll(c => c.done);
 			foreach (MonoBehaviour b in behaviours) if (b.enabled) b.Call("LateUpdate");
 			Input.EndFrame();
 			Object.sceneObjects.RemoveAll(Object.destroyed.Contains);

@@ -77,8 +77,8 @@ public class GameManager : MonoBehaviour
 				boardScript.startTurn(2);
 				SoundManager.instance.PlayMusic(enemyTurnMusic);
 			}
-		}else if(!playersTurn && stillPlaying){
-			boardScript.enemyTurn();
+		}else if(!playersTurn && stillPlaying && boardScript.unitSelected == null){
+			if(boardScript.nextUnitAvailable(2) != null) StartCoroutine(boardScript.enemyTurn());
 			
 			if(boardScript.nextUnitAvailable(2) == null)
 			{

@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using System;
 using AssemblyCSharp;
@@ -57,6 +58,7 @@ public class BoardManager : MonoBehaviour
         if (t == 0) return new Plain();
         else if (t == 1) return new Forest();
         else if (t == 2) return new Water();
+        else if (t == 3) return new Wall();
         return null; ;
 
     }
@@ -123,7 +125,7 @@ public class BoardManager : MonoBehaviour
 
     public void readMapFile()
     {
-        string[] fileLines = mapFile.text.Split('\n');
+        string[] fileLines = mapFile.text.TrimEnd().Split('\n');
         Columns = fileLines[1].Split(' ').Length;
         Rows = fileLines.Length;
         Map = new Cell[Columns, Rows];
@@ -148,7 +150,7 @@ public class BoardManager : MonoBehaviour
     }
     public void readUnitsFiles()
     {
-        string[] fileLines = allyUnits.text.Split('\n');
+        string[] fileLines = allyUnits.text.TrimEnd().Split('\n');
         player1Units = new List<Unit>();
         for (int i = 0; i < Rows; i++)
         {
@@ -165,7 +167,7 @@ public class BoardManager : MonoBehaviour
             }
         }
         Debug.Log("Units 1 reading OK");
-        fileLines = enemyUnits.text.Split('\n');
+        fileLines = enemyUnits.text.TrimEnd().Split('\n');
         player2Units = new List<Unit>();
         for (int i = 0; i < Rows; i++)
         {
@@ -392,13 +394,13 @@ public class BoardManager : MonoBehaviour
         startPosition = null;
     }
 
-    public void enemyTurn()
+    public IEnumerator enemyTurn()
     {
         unitSelected = nextUnitAvailable(2);
         startPosition = unitSelected.getPosition();
 
         moveCursor(new Vector2(startPosition.getX(), startPosition.getY()));
-        System.Threading.Thread.Sleep(500);
+        yield return new WaitForSeconds(0.5f);
 
         List<Cell> possibleMovements = getCellsInRange(unitSelected, "move");
         HashSet<Cell> enemyCells = enemiesInRange(possibleMovements);
@@ -409,13 +411,13 @@ public class BoardManager : MonoBehaviour
             
             Tile bestFinalSpot = searchBestCellToAttack(bestUnit.getPosition(), possibleMovements);
             moveCursor(new Vector2(bestFinalSpot.getX(), bestFinalSpot.getY()));
-            System.Threading.Thread.Sleep(500);
+            yield return new WaitForSeconds(0.5f);
             moveUnit(unitSelected, new Vector2(startPosition.getX(), startPosition.getY()), new Vector2(bestFinalSpot.getX(), bestFinalSpot.getY()));
             combat(bestUnit);
         }
         else
         {
-            moveUnitToRandomPosition(possibleMovements);
+            yield return StartCoroutine(moveUnitToRandomPosition(possibleMovements));
         }
         endUnitTurn();
         
@@ -471,7 +473,7 @@ public class BoardManager : MonoBehaviour
         }
     }
 
-    private void moveUnitToRandomPosition(List<Cell> list)
+    private IEnumerator moveUnitToRandomPosition(List<Cell> list)
     {
         int random = this.random.Next(list.Count);
         int count = 3;
@@ -481,7 +483,7 @@ public class BoardManager : MonoBehaviour
             count--;
         }
 
-        System.Threading.Thread.Sleep(500);
+        yield return new WaitForSeconds(0.5f);
 
         if (count == 0)
         {
