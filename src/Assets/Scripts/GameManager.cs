@@ -79,8 +79,7 @@ public class GameManager : MonoBehaviour
 			}
 		}else if(!playersTurn && stillPlaying && boardScript.unitSelected == null){
 			if(boardScript.nextUnitAvailable(2) != null) StartCoroutine(boardScript.enemyTurn());
-			
-			if(boardScript.nextUnitAvailable(2) == null)
+			else
 			{
 				playersTurn = true;
 				boardScript.startTurn(1);
