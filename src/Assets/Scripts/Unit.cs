@@ -166,7 +166,7 @@ namespace AssemblyCSharp
 
 		public bool isDead()
 		{
-			return (this.currentHP < 1) ? true : false;
+			return this.currentHP < 1;
 		}
 
 		public void move(Tile t)

@@ -59,7 +59,7 @@ public class BoardManager : MonoBehaviour
         else if (t == 1) return new Forest();
         else if (t == 2) return new Water();
         else if (t == 3) return new Wall();
-        return null; ;
+        return null;
 
     }
 
